@@ -321,6 +321,9 @@ public class CustomController : MonoBehaviour {
         }
     }
     public void CrossStoreDialogs() {
+        EngineUpgraded.SetActive(false);
+        CoachUpgraded.SetActive(false);
+        RouteUpgraded.SetActive(false);
     }
     public void UpGradeCoach() {
 
@@ -560,8 +563,8 @@ public class CustomController : MonoBehaviour {
         }
     }
 	/// <summary>
-	/// Formats as mm : ss. Seconds get padding and the text turns red only in the last minute, e.g.
-	/// 9 gives "00 : 09".
+	/// Formats as mm : ss, e.g. 65 gives "01 : 05"; the text turns red only in the last ten
+	/// seconds.
 	/// </summary>
 	void Timer()
     {
@@ -574,9 +577,12 @@ public class CustomController : MonoBehaviour {
             minsString = string.Empty + min;
             secString = string.Empty + sec;
  
-            if (sec < 10 && min == 0)
+            if (sec < 10)
             {
                 secString = "0" + secString;
+            }
+            if (sec < 10 && min == 0)
+            {
                 timeText.color = Color.red;
             }
             if (min < 10) {

@@ -35,6 +35,22 @@ public abstract class SceneTest {
         return output.ToString().Substring(start);
     }
 
+    protected static CustomController Level() {
+        Program.Load(2);
+        return (CustomController)Program.script;
+    }
+
+    /// <summary>
+    /// The level with all five passengers aboard the first coach.
+    /// </summary>
+    protected CustomController Board() {
+        CustomController level = Level();
+        for (int i = 0; i < 5; i++) {
+            Run("enter PickPassenger0 Passenger" + i);
+        }
+        return level;
+    }
+
     protected static int Count(string text, string part) {
         return text.Split(part).Length - 1;
     }
