@@ -110,6 +110,8 @@ public static class Program {
             Tag(c.ForntWheel[i], "Coachs").AddComponent<SplineController>();
             Tag(c.BackWheel[i], "Coachs").AddComponent<SplineController>();
             c.Stations[i].position = new Vector3(1000 * (i + 1), 0, 0);
+            c.DestinationColliders[i].AddComponent<DestinationCollider>();
+            c.FailColliders[i].AddComponent<FailCollider>();
             c.PickPassenger[i].AddComponent<PickPassengers>();
             c.DropCollider[i].AddComponent<DropPassengers>().AddScoreText = popups;
             Tag(c.DropPassengers[i], "DropPassengers");

@@ -294,13 +294,14 @@ public class CustomController : MonoBehaviour {
     }
     /// <summary>
     /// CurrentFailCollider exceeds route only after the stop past the last station, so closing the
-    /// store then shows the win dialog.
+    /// store then shows the win dialog and gives the reward.
     /// </summary>
     public void CloseStore() {
         Store.SetActive(false);
 
         if (CurrentFailCollider > route) {
             winDialog.SetActive(true);
+            isComplete = true;
         }
     }
     /// <summary>
