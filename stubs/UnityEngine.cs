@@ -234,6 +234,7 @@ namespace UnityEngine {
     /// </summary>
     public static class PlayerPrefs {
         const string path = "prefs.txt";
+        static Dictionary<string, int> prefs;
 
         public static int GetInt(string key) {
             int value;
@@ -241,18 +242,25 @@ namespace UnityEngine {
             return value;
         }
         public static void SetInt(string key, int value) {
-            Dictionary<string, int> prefs = Read();
-            prefs[key] = value;
-            File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value));
+            Read()[key] = value;
+            File.WriteAllLines(path, Lines());
         }
         public static void DeleteAll() {
+            prefs = new Dictionary<string, int>();
             File.Delete(path);
         }
-        internal static string[] Lines() {
-            return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
+        internal static IEnumerable<string> Lines() {
+            return Read().Select(p => p.Key + "=" + p.Value);
         }
+        /// <summary>
+        /// Read from the file once, then kept in memory.
+        /// </summary>
         static Dictionary<string, int> Read() {
-            return Lines().Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]));
+            if (prefs == null) {
+                prefs = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
+                    : new Dictionary<string, int>();
+            }
+            return prefs;
         }
     }
 }
