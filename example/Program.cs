@@ -196,7 +196,11 @@ public static class Program {
         string arg = words.Length > 1 ? words[1] : "";
         float number;
         bool isNumber = float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
-        if (verb == "click" && script.GetType().GetMethod(arg, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly) is MethodInfo button
+        if (verb == "click" && arg == "UnLock" && script is VehicleSelection selection && !selection.EnoughCoinsUnLockBg.activeSelf) {
+            // A button on a hidden panel can't be pressed: UnLock sits on the enough-coins panel.
+            Console.WriteLine("UnLock is on the enough-coins panel, which is not shown");
+            return;
+        } else if (verb == "click" && script.GetType().GetMethod(arg, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly) is MethodInfo button
             && button.GetParameters().Length == 0) {
             button.Invoke(script, null);
         } else if (verb == "key" && arg == "escape") {

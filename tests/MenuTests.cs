@@ -68,13 +68,18 @@ public class MenuTests : SceneTest {
 
         Run("click ClickOnTruckLock");
         Assert.True(s.DoNotEnoughCoinsUnLockBg.activeSelf);
+        Assert.Contains("not shown", Run("click UnLock"));
+        Run("click Cross");
+        Assert.False(s.DoNotEnoughCoinsUnLockBg.activeSelf);
+        PlayerPrefs.SetInt("YourTotalScore", 5000);
+        Run("click Truck");
+        Assert.True(s.EnoughCoinsUnLockBg.activeSelf);
+        // Spent meanwhile: UnLock checks again and closes the panels.
+        PlayerPrefs.SetInt("YourTotalScore", 2000);
         Run("click UnLock");
         Assert.False(s.DoNotEnoughCoinsUnLockBg.activeSelf || s.EnoughCoinsUnLockBg.activeSelf);
         Assert.Equal(2000, PlayerPrefs.GetInt("YourTotalScore"));
-        Run("click Truck");
-        Assert.True(s.DoNotEnoughCoinsUnLockBg.activeSelf);
-        Run("click Cross");
-        Assert.False(s.DoNotEnoughCoinsUnLockBg.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("Truck"));
 
         PlayerPrefs.SetInt("YourTotalScore", 5000);
         Run("click ClickOnTruckLock", "click UnLock");
