@@ -581,10 +581,10 @@ public class CustomController : MonoBehaviour {
             if (sec < 10)
             {
                 secString = "0" + secString;
-            }
-            if (sec < 10 && min == 0)
-            {
-                timeText.color = Color.red;
+                if (min == 0)
+                {
+                    timeText.color = Color.red;
+                }
             }
             if (min < 10) {
                 minsString = "0" + minsString;
