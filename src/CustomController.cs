@@ -6,7 +6,7 @@ using FluffyUnderware.Curvy.Controllers;
 /// <summary>
 /// Runs one level: applies stored upgrades, turns the speed bar into coach spline speed, counts
 /// down the timer, and steps through stations, the store and the dialogs. The static flags are set
-/// by other scripts and outlive a scene load, so Restart and MainMenu reset them.
+/// by other scripts and outlive a scene load, so Restart, MainMenu and Exit reset them.
 /// </summary>
 public class CustomController : MonoBehaviour {
     #region Link
@@ -283,6 +283,9 @@ public class CustomController : MonoBehaviour {
     }
     public void Exit() {
         Time.timeScale = 1;
+        PickPassengers = 0;
+        isDestination = false;
+        isFail = false;
         Application.LoadLevel(0);
         AdmobAd.Instance().ShowInterstitialAd();
     }

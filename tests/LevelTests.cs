@@ -139,7 +139,7 @@ public class LevelTests : SceneTest {
 
     [Fact]
     public void LeavingLoadsTheSceneWithTheCountAndFlagsReset() {
-        foreach (string button in new[] { "Restart", "MainMenu" }) {
+        foreach (string button in new[] { "Restart", "MainMenu", "Exit" }) {
             CustomController c = Level();
             CustomController.PickPassengers = 3;
             CustomController.isDestination = true;
