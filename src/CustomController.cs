@@ -421,8 +421,7 @@ public class CustomController : MonoBehaviour {
 	        }
 	    }
 
-        float Speed = TrainSpeed * 4;
-        SpeedText.text = string.Empty + (int)Speed;
+        SpeedText.text = string.Empty + (int)(TrainSpeed * 4);
         if (CurrentFailCollider < route) {
             float dist = Vector3.Distance(Train.position, Stations[CurrentFailCollider].position);
             // Distance / 250 shown as km and cut to 4 characters, e.g. 1234 gives "4.93".
