@@ -147,62 +147,62 @@ public class CustomController : MonoBehaviour {
     {
         if (PlayerPrefs.GetInt("Engine") == 0)
         {
-            EngineSpeedImages.GetComponent<Image>().sprite = EngineSpeedSprite[0];
+            EngineSpeedImages.sprite = EngineSpeedSprite[0];
             speed = 105f;
         } else if (PlayerPrefs.GetInt("Engine") == 1)
         {
-            EngineSpeedImages.GetComponent<Image>().sprite = EngineSpeedSprite[1];
+            EngineSpeedImages.sprite = EngineSpeedSprite[1];
             speed = 120.5f;
         } else if (PlayerPrefs.GetInt("Engine") == 2)
         {
-            EngineSpeedImages.GetComponent<Image>().sprite = EngineSpeedSprite[2];
+            EngineSpeedImages.sprite = EngineSpeedSprite[2];
             speed = 150.5f;
         } else if (PlayerPrefs.GetInt("Engine") == 3)
         {
-            EngineSpeedImages.GetComponent<Image>().sprite = EngineSpeedSprite[3];
+            EngineSpeedImages.sprite = EngineSpeedSprite[3];
             speed = 230f;
         } else {
-            EngineSpeedImages.GetComponent<Image>().sprite = EngineSpeedSprite[3];
+            EngineSpeedImages.sprite = EngineSpeedSprite[3];
             speed = 180.5f;
         }
         if (PlayerPrefs.GetInt("Coach") == 0)
         {
-            CoachsImages.GetComponent<Image>().sprite = CoachsSprite[0];
+            CoachsImages.sprite = CoachsSprite[0];
             coachs = 2;
         }else if (PlayerPrefs.GetInt("Coach") == 1)
         {
-            CoachsImages.GetComponent<Image>().sprite = CoachsSprite[1];
+            CoachsImages.sprite = CoachsSprite[1];
             coachs = 4;
         }else if (PlayerPrefs.GetInt("Coach") == 2)
         {
-            CoachsImages.GetComponent<Image>().sprite = CoachsSprite[2];
+            CoachsImages.sprite = CoachsSprite[2];
             coachs = 8;
         }else if (PlayerPrefs.GetInt("Coach") == 3)
         {
-            CoachsImages.GetComponent<Image>().sprite = CoachsSprite[3];
+            CoachsImages.sprite = CoachsSprite[3];
             coachs = 12;
         } else {
-            CoachsImages.GetComponent<Image>().sprite = CoachsSprite[3];
+            CoachsImages.sprite = CoachsSprite[3];
             coachs = 12;
         }
         if (PlayerPrefs.GetInt("Route") == 0)
         {
-            RouteImages.GetComponent<Image>().sprite = RouteSprite[0];
+            RouteImages.sprite = RouteSprite[0];
             route = 1;
         }else if (PlayerPrefs.GetInt("Route") == 1)
         {
-            RouteImages.GetComponent<Image>().sprite = RouteSprite[1];
+            RouteImages.sprite = RouteSprite[1];
             route = 3;
         }else if (PlayerPrefs.GetInt("Route") == 2)
         {
-            RouteImages.GetComponent<Image>().sprite = RouteSprite[2];
+            RouteImages.sprite = RouteSprite[2];
             route = 4;
         }else if (PlayerPrefs.GetInt("Route") == 3)
         {
-            RouteImages.GetComponent<Image>().sprite = RouteSprite[3];
+            RouteImages.sprite = RouteSprite[3];
             route = 6;
         } else {
-            RouteImages.GetComponent<Image>().sprite = RouteSprite[3];
+            RouteImages.sprite = RouteSprite[3];
             route = 6;
         }
 
@@ -388,12 +388,12 @@ public class CustomController : MonoBehaviour {
         // The bar works only when no passenger objects remain, at least one is aboard, and no
         // station stop is in progress. The horn sounds on the frame it turns on.
         if (GameObject.FindGameObjectsWithTag("Passengers").Length == 0 && PickPassengers != 0 && !isStopForNextStation) {
-            if (!racebar.GetComponent<Scrollbar>().enabled ) {
+            if (!racebar.enabled ) {
                 audio.PlayOneShot(horn);
             }
-            racebar.GetComponent<Scrollbar>().enabled = true;
+            racebar.enabled = true;
         } else {
-            racebar.GetComponent<Scrollbar>().enabled = false;
+            racebar.enabled = false;
         }
 	    // engineSpeed chases the bar value in fixed steps per frame, so frame rate sets the rate.
 	    // Coach speed is engineSpeed * (speed / coachs) / 2, e.g. 1 * (105 / 2) / 2 = 26.25, so
@@ -500,7 +500,7 @@ public class CustomController : MonoBehaviour {
     /// </summary>
     void StopVehical(){
         isStopForNextStation = true;
-        racebar.GetComponent<Scrollbar>().enabled = false;
+        racebar.enabled = false;
         if (CurrentFailCollider < route) {
             FailColliders[CurrentFailCollider].SetActive(false);
             CurrentFailCollider ++;
