@@ -362,14 +362,14 @@ public class CustomController : MonoBehaviour {
                 {
                 FailColliders[CurrentFailCollider-1].SetActive(false);
                     Debug.Log("Is There");
-                    foreach (GameObject Walks in GameObject.FindGameObjectsWithTag("Weagon")) {
+                    foreach (GameObject wagon in GameObject.FindGameObjectsWithTag("Weagon")) {
                         // Wagon child path 2/4/0: if it has no children it is destroyed and
                         // sibling 1 is shown, otherwise it is shown again.
-                        if (Walks.transform.GetChild(2).GetChild(4).GetChild(0).childCount == 0) {
-                            Walks.transform.GetChild(2).GetChild(4).GetChild(1).gameObject.SetActive(true);
-                            Destroy(Walks.transform.GetChild(2).GetChild(4).GetChild(0).gameObject);
+                        if (wagon.transform.GetChild(2).GetChild(4).GetChild(0).childCount == 0) {
+                            wagon.transform.GetChild(2).GetChild(4).GetChild(1).gameObject.SetActive(true);
+                            Destroy(wagon.transform.GetChild(2).GetChild(4).GetChild(0).gameObject);
                         } else {
-                            Walks.transform.GetChild(2).GetChild(4).GetChild(0).gameObject.SetActive(true);
+                            wagon.transform.GetChild(2).GetChild(4).GetChild(0).gameObject.SetActive(true);
                         }
 
                     }
@@ -504,30 +504,30 @@ public class CustomController : MonoBehaviour {
         if (CurrentFailCollider < route) {
             FailColliders[CurrentFailCollider].SetActive(false);
             CurrentFailCollider ++;
-            foreach (GameObject Walks in GameObject.FindGameObjectsWithTag("Weagon")) {
-                if (Walks.transform.GetChild(2).GetChild(5).GetChild(0).childCount == 0) {
-                    Walks.transform.GetChild(2).GetChild(5).GetChild(1).gameObject.SetActive(true);
+            foreach (GameObject wagon in GameObject.FindGameObjectsWithTag("Weagon")) {
+                if (wagon.transform.GetChild(2).GetChild(5).GetChild(0).childCount == 0) {
+                    wagon.transform.GetChild(2).GetChild(5).GetChild(1).gameObject.SetActive(true);
                     Debug.Log("In Stop Vehical True Condition");
-                    Destroy(Walks.transform.GetChild(2).GetChild(5).GetChild(0).gameObject);
+                    Destroy(wagon.transform.GetChild(2).GetChild(5).GetChild(0).gameObject);
                 } else {
                     Debug.Log("In Stop Vehical");
-                    Walks.transform.GetChild(2).GetChild(5).GetChild(0).gameObject.SetActive(true);
+                    wagon.transform.GetChild(2).GetChild(5).GetChild(0).gameObject.SetActive(true);
                 }
-                if (Walks.transform.GetChild(2).GetChild(4).GetChild(0).childCount == 0) {
-                    Walks.transform.GetChild(2).GetChild(4).GetChild(1).gameObject.SetActive(true);
-                    Destroy(Walks.transform.GetChild(2).GetChild(4).GetChild(0).gameObject);
+                if (wagon.transform.GetChild(2).GetChild(4).GetChild(0).childCount == 0) {
+                    wagon.transform.GetChild(2).GetChild(4).GetChild(1).gameObject.SetActive(true);
+                    Destroy(wagon.transform.GetChild(2).GetChild(4).GetChild(0).gameObject);
                 } else {
-                    Walks.transform.GetChild(2).GetChild(4).GetChild(0).gameObject.SetActive(true);
+                    wagon.transform.GetChild(2).GetChild(4).GetChild(0).gameObject.SetActive(true);
                 }  
             } 
         } else {
             CurrentFailCollider ++;
-            foreach (GameObject Walks in GameObject.FindGameObjectsWithTag("Weagon")) {
-                if (Walks.transform.GetChild(2).GetChild(5).GetChild(0).childCount == 0) {
-                    Walks.transform.GetChild(2).GetChild(5).GetChild(1).gameObject.SetActive(true);
-                    Destroy(Walks.transform.GetChild(2).GetChild(5).GetChild(0).gameObject);
+            foreach (GameObject wagon in GameObject.FindGameObjectsWithTag("Weagon")) {
+                if (wagon.transform.GetChild(2).GetChild(5).GetChild(0).childCount == 0) {
+                    wagon.transform.GetChild(2).GetChild(5).GetChild(1).gameObject.SetActive(true);
+                    Destroy(wagon.transform.GetChild(2).GetChild(5).GetChild(0).gameObject);
                 } else {
-                    Walks.transform.GetChild(2).GetChild(5).GetChild(0).gameObject.SetActive(true);
+                    wagon.transform.GetChild(2).GetChild(5).GetChild(0).gameObject.SetActive(true);
                 } 
             } 
         }
